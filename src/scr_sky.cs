@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+#pragma warning disable 414, 219
+
+[System.Serializable]
+public class scr_sky : MonoBehaviour
+{
+    public object plyr;
+    public float spd;
+    
+    public virtual void Start()
+    {
+        // The player object must be named "Player" when this starts, or the cast in Update fails
+        // every frame.
+        this.plyr = GameObject.Find("Player");
+    }
+    
+    public virtual void Update()
+    {
+        // Only x and z follow the player, so the sky keeps its own height while turning spd
+        // degrees per second about its y axis.
+        Vector3 position = this.transform.position;
+        position.x = ((GameObject)this.plyr).transform.position.x;
+        this.transform.position = position;
+        position = this.transform.position;
+        position.z = ((GameObject)this.plyr).transform.position.z;
+        this.transform.position = position;
+        this.transform.Rotate(0, this.spd * Time.deltaTime, 0);
+    }
+    
+    public virtual void Main()
+    {
+    }
+    
+}
