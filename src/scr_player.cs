@@ -8,7 +8,7 @@ using UnityScript.Lang;
 [System.Serializable]
 public class scr_player : MonoBehaviour
 {
-    public object mov_controller;
+    public Component mov_controller;
     public bool game_end;
     public string game_end_type = string.Empty;
     public bool to_quit;
