@@ -39,6 +39,7 @@ public class scr_battlemaster : MonoBehaviour
 				// Clears the click that closed the dialogue so nothing else handles it this frame.
 				Input.ResetInputAxes();
 				GameObject.Find("music_mrch").GetComponent<scr_music>().off = true;
+				Die();
 			}
 		}
 	}

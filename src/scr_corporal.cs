@@ -31,7 +31,7 @@ public class scr_corporal : MonoBehaviour
 				d_state = 0;
 				dialog = false;
 				((GameObject)plyr).GetComponent<scr_player>().mov_controller.GetComponent<CharacterMotor>().canControl = true;
-				((GameObject)plyr).GetComponent<scr_player>().FadeOut(0.5f);
+				((GameObject)plyr).GetComponent<scr_player>().StartCoroutine(((GameObject)plyr).GetComponent<scr_player>().FadeOut(0.5f));
 				((GameObject)plyr).GetComponent<scr_player>().is_inDialog = false;
 				((GameObject)plyr).GetComponent<MouseLook>().enabled = true;
 				((GameObject)plyr).transform.Find("MainCamera").GetComponent<MouseLook>().enabled = true;

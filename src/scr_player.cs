@@ -143,6 +143,7 @@ public class scr_player : MonoBehaviour
                         // needs its own script with can_talk set to true.
                         if ("Corporal" == hit.transform.name && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(hit.transform.GetComponent("scr_corporal"), "can_talk"), true))
                         {
+                            Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
@@ -261,10 +262,10 @@ public class scr_player : MonoBehaviour
             this.story = string.Empty;
             ((Camera)this.cam_f1).fieldOfView = 60;
         }
-        // Holding R reloads a scene named "scene", not "scene_main", which the main menu loads.
+        // Holding R reloads the level.
         if (Input.GetKey(KeyCode.R))
         {
-            Application.LoadLevel("scene");
+            Application.LoadLevel("scene_main");
         }
     }
     
@@ -293,12 +294,13 @@ public class scr_player : MonoBehaviour
         {
             GUI.Label(new Rect(450, 5, 600, 600), "Quit? [Y - quit / Esc - return]", "text1");
         }
-        // The aim cursor and object name show only outside dialogue and only while an object in
+        // The aim cursor, object name and info show only outside dialogue and only while an object in
         // range is under the crosshair.
         if (this.g_info != string.Empty && !this.is_inDialog)
         {
             GUI.DrawTexture(new Rect(0, 0, 800, 600), this.gui_cursor);
             GUI.Label(new Rect(0, 370, 800, 600), this.g_info, "text2");
+            GUI.Label(new Rect(0, 400, 800, 600), this.story, "text1");
         }
         if (@true == this.game_end)
         {
