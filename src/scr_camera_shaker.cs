@@ -36,7 +36,7 @@ public class scr_camera_shaker : MonoBehaviour
 			{
 				// The offset is a fixed 0.03 radius, so shakeAmount does not affect it. With shake
 				// 1 and decreaseFactor 1 the shake lasts about one second.
-				this.transform.localPosition = UnityEngine.Random.insideUnitSphere * 0.03f;
+				this.transform.localPosition = (Vector3)start_pos + UnityEngine.Random.insideUnitSphere * 0.03f;
 				shake -= Time.deltaTime * decreaseFactor;
 			}
 		}

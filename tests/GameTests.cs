@@ -349,7 +349,7 @@ public class GameTests
 		Play();
 		Transform eye = GameObject.Find("MainCamera").transform;
 		Host.Command("walk mine");
-		Assert.True(eye.localPosition.magnitude <= 0.03f);
+		Assert.True((eye.localPosition - new Vector3(0, 0.4f, 0)).magnitude <= 0.03f);
 		Host.Command("wait 1.2");
 		Assert.Equal(new Vector3(0, 0.4f, 0), eye.localPosition);
 	}
