@@ -25,8 +25,7 @@ public class scr_battlemaster : MonoBehaviour
 
 	public void Update()
 	{
-		bool mouseButton = true;
-		if (dialog == mouseButton && Input.GetMouseButtonDown(0))
+		if (dialog && Input.GetMouseButtonDown(0))
 		{
 			d_state += 1;
 			// Seven clicks: lines for states 0 to 6 are shown, and the click after the last one
@@ -46,9 +45,8 @@ public class scr_battlemaster : MonoBehaviour
 
 	public void OnGUI()
 	{
-		bool mouseButton = true;
 		GUI.skin = gSkin;
-		if (dialog == mouseButton)
+		if (dialog)
 		{
 			// Labels accumulate: every line up to the current d_state stays on screen.
 			if (d_state >= 0)

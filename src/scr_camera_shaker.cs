@@ -23,8 +23,7 @@ public class scr_camera_shaker : MonoBehaviour
 
 	public void Update()
 	{
-		bool flag = true;
-		if (start_shake == flag)
+		if (start_shake)
 		{
 			if (shake <= 0)
 			{

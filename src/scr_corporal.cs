@@ -21,8 +21,7 @@ public class scr_corporal : MonoBehaviour
 
 	public void Update()
 	{
-		bool mouseButton = true;
-		if (dialog == mouseButton && Input.GetMouseButtonDown(0))
+		if (dialog && Input.GetMouseButtonDown(0))
 		{
 			d_state += 1;
 			// After the fifth click, states 0 to 4 have been shown.
@@ -45,9 +44,8 @@ public class scr_corporal : MonoBehaviour
 
 	public void OnGUI()
 	{
-		bool mouseButton = true;
 		GUI.skin = gSkin;
-		if (dialog == mouseButton)
+		if (dialog)
 		{
 			if (d_state >= 0)
 			{

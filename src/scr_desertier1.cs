@@ -20,8 +20,7 @@ public class scr_desertier1 : MonoBehaviour
 
 	public void Update()
 	{
-		bool mouseButton = true;
-		if (dialog == mouseButton && Input.GetMouseButtonDown(0))
+		if (dialog && Input.GetMouseButtonDown(0))
 		{
 			d_state += 1;
 			// Three clicks close it, matching the lines for states 0 to 2.
@@ -47,9 +46,8 @@ public class scr_desertier1 : MonoBehaviour
 
 	public void OnGUI()
 	{
-		bool mouseButton = true;
 		GUI.skin = gSkin;
-		if (dialog == mouseButton)
+		if (dialog)
 		{
 			if (d_state >= 0)
 			{

@@ -20,8 +20,7 @@ public class scr_desertier2 : MonoBehaviour
 
 	public void Update()
 	{
-		bool mouseButton = true;
-		if (dialog == mouseButton && Input.GetMouseButtonDown(0))
+		if (dialog && Input.GetMouseButtonDown(0))
 		{
 			d_state += 1;
 			// Closes after three clicks, once states 0 to 2 have been shown.
@@ -45,9 +44,8 @@ public class scr_desertier2 : MonoBehaviour
 
 	public void OnGUI()
 	{
-		bool mouseButton = true;
 		GUI.skin = gSkin;
-		if (dialog == mouseButton)
+		if (dialog)
 		{
 			if (d_state >= 0)
 			{

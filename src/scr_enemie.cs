@@ -11,8 +11,7 @@ public class scr_enemie : MonoBehaviour
 
 	public void Update()
 	{
-		bool flag = true;
-		if (dead == flag)
+		if (dead)
 		{
 			// Die removes this script, so it runs only once.
 			Die();

@@ -30,7 +30,6 @@ public class scr_explosion : MonoBehaviour
 
 	public void Explode()
 	{
-		bool flag = true;
 		Vector3 position = this.transform.position;
 		Collider[] array = Physics.OverlapSphere(position, radius);
 		this.audio.Play();
@@ -48,7 +47,7 @@ public class scr_explosion : MonoBehaviour
 					hitCollider.gameObject.layer = 10;
 					if (hitCollider.rigidbody)
 					{
-						if (hitCollider.rigidbody.isKinematic == flag)
+						if (hitCollider.rigidbody.isKinematic)
 						{
 							hitCollider.rigidbody.isKinematic = false;
 						}

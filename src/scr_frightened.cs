@@ -21,8 +21,7 @@ public class scr_frightened : MonoBehaviour
 
 	public void Update()
 	{
-		bool mouseButton = true;
-		if (dialog == mouseButton && Input.GetMouseButtonDown(0))
+		if (dialog && Input.GetMouseButtonDown(0))
 		{
 			d_state += 1;
 			// States 0 to 4 are each shown, so the fifth click closes the dialogue.
@@ -46,9 +45,8 @@ public class scr_frightened : MonoBehaviour
 
 	public void OnGUI()
 	{
-		bool mouseButton = true;
 		GUI.skin = gSkin;
-		if (dialog == mouseButton)
+		if (dialog)
 		{
 			if (d_state >= 0)
 			{

@@ -20,8 +20,7 @@ public class scr_horse : MonoBehaviour
 
 	public void Update()
 	{
-		bool mouseButton = true;
-		if (dialog == mouseButton && Input.GetMouseButtonDown(0))
+		if (dialog && Input.GetMouseButtonDown(0))
 		{
 			d_state += 1;
 			// Closes after three clicks, so states 0 to 2 each get a turn.
@@ -44,9 +43,8 @@ public class scr_horse : MonoBehaviour
 
 	public void OnGUI()
 	{
-		bool mouseButton = true;
 		GUI.skin = gSkin;
-		if (dialog == mouseButton)
+		if (dialog)
 		{
 			if (d_state >= 0)
 			{

@@ -9,10 +9,9 @@ public class scr_music : MonoBehaviour
     
     public virtual void Update()
     {
-        bool @true = true;
         // Once off is set the volume drops by 0.2 per second, so a full-volume track goes silent
         // in about five seconds.
-        if (@true == this.off)
+        if (this.off)
         {
             audio.volume = audio.volume - 0.2f * Time.deltaTime;
         }

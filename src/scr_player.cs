@@ -39,8 +39,7 @@ public class scr_player : MonoBehaviour
     
     public virtual void Update()
     {
-        bool @true = true;
-        if (@true == this.newcomer)
+        if (this.newcomer)
         {
             // The newcomer phase holds for three seconds of game time before fading out and
             // handing back control.
@@ -53,7 +52,7 @@ public class scr_player : MonoBehaviour
                 this.ncm_p = 0;
             }
         }
-        if (@true == this.intro)
+        if (this.intro)
         {
             // Movement is switched off every frame while the intro shows; three clicks step past
             // the three paragraphs and end it.
@@ -76,7 +75,7 @@ public class scr_player : MonoBehaviour
         {
             Screen.lockCursor = true;
         }
-        if (@true == this.game_end)
+        if (this.game_end)
         {
             this.to_quit = false;
             Screen.lockCursor = false;
@@ -88,11 +87,11 @@ public class scr_player : MonoBehaviour
         {
             this.to_quit = !this.to_quit;
         }
-        if (Input.GetKeyDown(KeyCode.Escape) && @true == this.game_end)
+        if (Input.GetKeyDown(KeyCode.Escape) && this.game_end)
         {
             Application.LoadLevel("main_menu");
         }
-        if (Input.GetKeyDown(KeyCode.Y) && @true == this.to_quit && !this.game_end)
+        if (Input.GetKeyDown(KeyCode.Y) && this.to_quit && !this.game_end)
         {
             Application.LoadLevel("main_menu");
         }
@@ -271,10 +270,9 @@ public class scr_player : MonoBehaviour
     
     public virtual void OnGUI()
     {
-        bool @true = true;
         GUI.skin = this.gSkin;
         GUI.DrawTexture(new Rect(0, 0, 800, 600), this.gui_screen, ScaleMode.StretchToFill);
-        if (@true == this.intro)
+        if (this.intro)
         {
             if (this.intro_state >= 0)
             {
@@ -290,7 +288,7 @@ public class scr_player : MonoBehaviour
             }
             GUI.Label(new Rect(5, 580, 800, 200), "[Press LMB to proceed]", "text1");
         }
-        if (@true == this.to_quit)
+        if (this.to_quit)
         {
             GUI.Label(new Rect(450, 5, 600, 600), "Quit? [Y - quit / Esc - return]", "text1");
         }
@@ -302,7 +300,7 @@ public class scr_player : MonoBehaviour
             GUI.Label(new Rect(0, 370, 800, 600), this.g_info, "text2");
             GUI.Label(new Rect(0, 400, 800, 600), this.story, "text1");
         }
-        if (@true == this.game_end)
+        if (this.game_end)
         {
             GUI.Label(new Rect(0, 250, 800, 600), "Game Session finished", "luck");
             GUI.Label(new Rect(0, 520, 800, 600), "Press Esc to return to the Main Menu", "middle");
