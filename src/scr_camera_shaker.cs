@@ -18,7 +18,7 @@ public class scr_camera_shaker : MonoBehaviour
 	public void Start()
 	{
 		// Captured once at Start; every shake ends by snapping back to this position.
-		start_pos = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z);
+		start_pos = this.transform.localPosition;
 	}
 
 	public void Update()

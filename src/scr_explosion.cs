@@ -31,12 +31,12 @@ public class scr_explosion : MonoBehaviour
 	public void Explode()
 	{
 		Vector3 position = this.transform.position;
-		Collider[] array = Physics.OverlapSphere(position, radius);
+		Collider[] colliders = Physics.OverlapSphere(position, radius);
 		this.audio.Play();
 		// Shakes the player's camera for about a second.
 		((GameObject)plyr).transform.Find("MainCamera").GetComponent<scr_camera_shaker>().shake = 1f;
 		((GameObject)plyr).transform.Find("MainCamera").GetComponent<scr_camera_shaker>().start_shake = true;
-		foreach (Collider hitCollider in array)
+		foreach (Collider hitCollider in colliders)
 		{
 			if (hitCollider)
 			{

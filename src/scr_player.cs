@@ -44,7 +44,7 @@ public class scr_player : MonoBehaviour
             // The newcomer phase holds for three seconds of game time before fading out and
             // handing back control.
             this.ncm_p += 1f * Time.deltaTime;
-            if (!(this.ncm_p < 3f))
+            if (this.ncm_p >= 3f)
             {
                 StartCoroutine(this.FadeOut(1f));
                 RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", true);
@@ -99,7 +99,6 @@ public class scr_player : MonoBehaviour
         // 800x600, matching the 800x600 GUI layout below.
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(400, 300, 0));
         RaycastHit hit;
-        hit = new RaycastHit();
         if (Physics.Raycast(ray, out hit) && !this.game_end)
         {
             if (hit.transform.tag == "Info")
@@ -213,9 +212,8 @@ public class scr_player : MonoBehaviour
                             // height 50 and BlueCube after it.
                             RenderSettings.ambientLight = new Color(0, 0, 0.35f, 0);
                             GameObject.Find("_level_core").SendMessageUpwards("ZeroCube", SendMessageOptions.DontRequireReceiver);
-                            float newY = 50f;
                             Vector3 position = this.transform.position;
-                            position.y = newY;
+                            position.y = 50f;
                             this.transform.position = position;
                             GameObject.Find("_level_core").SendMessageUpwards("BlueCube", SendMessageOptions.DontRequireReceiver);
                         }

@@ -22,8 +22,6 @@ public class scr_sky : MonoBehaviour
         // degrees per second about its y axis.
         Vector3 position = this.transform.position;
         position.x = ((GameObject)this.plyr).transform.position.x;
-        this.transform.position = position;
-        position = this.transform.position;
         position.z = ((GameObject)this.plyr).transform.position.z;
         this.transform.position = position;
         this.transform.Rotate(0, this.spd * Time.deltaTime, 0);

@@ -29,11 +29,10 @@ public class scr_splashscreen : MonoBehaviour
         renderer.material.color = color;
         // This stays true on every later frame, so a new EndSplashScreen coroutine starts each
         // frame; the first one to finish its one-second wait loads the menu.
-        if (!(renderer.material.color.a <= 1))
+        if (renderer.material.color.a > 1)
         {
-            float adjust = 1;
             color = renderer.material.color;
-            color.a = adjust;
+            color.a = 1;
             renderer.material.color = color;
             StartCoroutine(this.EndSplashScreen());
         }
