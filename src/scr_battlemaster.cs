@@ -12,10 +12,9 @@ public class scr_battlemaster : MonoBehaviour
 	public int d_state;
 	public bool can_talk = true;
 	/// <summary>
-	/// Held as object, so every use casts it back to GameObject; it stays null if no object named
-	/// "Player" exists at Start.
+	/// Stays null if no object named "Player" exists at Start.
 	/// </summary>
-	public object plyr;
+	public GameObject plyr;
 	public GUISkin gSkin;
 
 	public void Start()
@@ -34,7 +33,7 @@ public class scr_battlemaster : MonoBehaviour
 			{
 				d_state = 0;
 				dialog = false;
-				((GameObject)plyr).GetComponent<scr_player>().game_end = true;
+				plyr.GetComponent<scr_player>().game_end = true;
 				// Clears the click that closed the dialogue so nothing else handles it this frame.
 				Input.ResetInputAxes();
 				GameObject.Find("music_mrch").GetComponent<scr_music>().off = true;

@@ -13,7 +13,7 @@ public class scr_camera_shaker : MonoBehaviour
 	public float shakeAmount = 0.7f;
 	public float decreaseFactor = 1f;
 	public bool start_shake;
-	public object start_pos;
+	public Vector3 start_pos;
 
 	public void Start()
 	{
@@ -28,14 +28,14 @@ public class scr_camera_shaker : MonoBehaviour
 			if (shake <= 0)
 			{
 				shake = 0;
-				this.transform.localPosition = (Vector3)start_pos;
+				this.transform.localPosition = start_pos;
 				start_shake = false;
 			}
 			else
 			{
 				// The offset is a fixed 0.03 radius, so shakeAmount does not affect it. With shake
 				// 1 and decreaseFactor 1 the shake lasts about one second.
-				this.transform.localPosition = (Vector3)start_pos + UnityEngine.Random.insideUnitSphere * 0.03f;
+				this.transform.localPosition = start_pos + UnityEngine.Random.insideUnitSphere * 0.03f;
 				shake -= Time.deltaTime * decreaseFactor;
 			}
 		}

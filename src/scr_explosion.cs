@@ -9,7 +9,7 @@ public class scr_explosion : MonoBehaviour
 {
 	public float radius = 5f;
 	public float power = 10f;
-	public object plyr;
+	public GameObject plyr;
 
 	public void Start()
 	{
@@ -34,8 +34,8 @@ public class scr_explosion : MonoBehaviour
 		Collider[] colliders = Physics.OverlapSphere(position, radius);
 		this.audio.Play();
 		// Shakes the player's camera for about a second.
-		((GameObject)plyr).transform.Find("MainCamera").GetComponent<scr_camera_shaker>().shake = 1f;
-		((GameObject)plyr).transform.Find("MainCamera").GetComponent<scr_camera_shaker>().start_shake = true;
+		plyr.transform.Find("MainCamera").GetComponent<scr_camera_shaker>().shake = 1f;
+		plyr.transform.Find("MainCamera").GetComponent<scr_camera_shaker>().start_shake = true;
 		foreach (Collider hitCollider in colliders)
 		{
 			if (hitCollider)

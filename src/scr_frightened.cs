@@ -11,7 +11,7 @@ public class scr_frightened : MonoBehaviour
 	public bool dialog;
 	public int d_state;
 	public bool can_talk = true;
-	public object plyr;
+	public GameObject plyr;
 	public GUISkin gSkin;
 
 	public void Start()
@@ -29,11 +29,11 @@ public class scr_frightened : MonoBehaviour
 			{
 				d_state = 0;
 				dialog = false;
-				((GameObject)plyr).GetComponent<scr_player>().mov_controller.GetComponent<CharacterMotor>().canControl = true;
-				((GameObject)plyr).GetComponent<scr_player>().StartCoroutine(((GameObject)plyr).GetComponent<scr_player>().FadeOut(0.5f));
-				((GameObject)plyr).GetComponent<scr_player>().is_inDialog = false;
-				((GameObject)plyr).GetComponent<MouseLook>().enabled = true;
-				((GameObject)plyr).transform.Find("MainCamera").GetComponent<MouseLook>().enabled = true;
+				plyr.GetComponent<scr_player>().mov_controller.GetComponent<CharacterMotor>().canControl = true;
+				plyr.GetComponent<scr_player>().StartCoroutine(plyr.GetComponent<scr_player>().FadeOut(0.5f));
+				plyr.GetComponent<scr_player>().is_inDialog = false;
+				plyr.GetComponent<MouseLook>().enabled = true;
+				plyr.transform.Find("MainCamera").GetComponent<MouseLook>().enabled = true;
 				// Clears input so the closing click does not fire straight into gameplay.
 				Input.ResetInputAxes();
 				// Unlike the execution scenes, the soldier stays, so only this flag stops the

@@ -10,7 +10,7 @@ public class scr_horse : MonoBehaviour
 	public bool dialog;
 	public int d_state;
 	public bool can_talk = true;
-	public object plyr;
+	public GameObject plyr;
 	public GUISkin gSkin;
 
 	public void Start()
@@ -28,13 +28,13 @@ public class scr_horse : MonoBehaviour
 			{
 				d_state = 0;
 				dialog = false;
-				((GameObject)plyr).GetComponent<scr_player>().mov_controller.GetComponent<CharacterMotor>().canControl = true;
-				((GameObject)plyr).GetComponent<scr_player>().StartCoroutine(((GameObject)plyr).GetComponent<scr_player>().FadeOut(0.5f));
-				((GameObject)plyr).GetComponent<scr_player>().is_inDialog = false;
-				((GameObject)plyr).GetComponent<MouseLook>().enabled = true;
-				((GameObject)plyr).transform.Find("MainCamera").GetComponent<MouseLook>().enabled = true;
+				plyr.GetComponent<scr_player>().mov_controller.GetComponent<CharacterMotor>().canControl = true;
+				plyr.GetComponent<scr_player>().StartCoroutine(plyr.GetComponent<scr_player>().FadeOut(0.5f));
+				plyr.GetComponent<scr_player>().is_inDialog = false;
+				plyr.GetComponent<MouseLook>().enabled = true;
+				plyr.transform.Find("MainCamera").GetComponent<MouseLook>().enabled = true;
 				Input.ResetInputAxes();
-				((GameObject)plyr).transform.Find("Shot").audio.Play();
+				plyr.transform.Find("Shot").audio.Play();
 				// Die only relabels the horse; unlike the others it does not fall apart.
 				Die();
 			}

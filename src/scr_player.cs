@@ -12,7 +12,7 @@ public class scr_player : MonoBehaviour
     public bool game_end;
     public string game_end_type = string.Empty;
     public bool to_quit;
-    public object cam_f1;
+    public Camera cam_f1;
     public bool newcomer;
     public float ncm_p;
     public bool is_inDialog;
@@ -33,7 +33,7 @@ public class scr_player : MonoBehaviour
     
     public virtual void Start()
     {
-        this.cam_f1 = this.transform.Find("MainCamera").GetComponent(typeof(Camera));
+        this.cam_f1 = (Camera)this.transform.Find("MainCamera").GetComponent(typeof(Camera));
         this.mov_controller = this.GetComponent("CharacterMotor");
     }
     
@@ -47,7 +47,7 @@ public class scr_player : MonoBehaviour
             if (this.ncm_p >= 3f)
             {
                 StartCoroutine(this.FadeOut(1f));
-                RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", true);
+                RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", true);
                 this.newcomer = false;
                 this.ncm_p = 0;
             }
@@ -56,7 +56,7 @@ public class scr_player : MonoBehaviour
         {
             // Movement is switched off every frame while the intro shows; three clicks step past
             // the three paragraphs and end it.
-            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
             if (Input.GetMouseButtonDown(0))
             {
                 this.intro_state += 1;
@@ -65,7 +65,7 @@ public class scr_player : MonoBehaviour
             {
                 this.intro_state = 0;
                 StartCoroutine(this.FadeOut(1f));
-                RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", true);
+                RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", true);
                 this.intro = false;
             }
         }
@@ -79,7 +79,7 @@ public class scr_player : MonoBehaviour
         {
             this.to_quit = false;
             Screen.lockCursor = false;
-            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
         }
         // Escape toggles the quit prompt during play, while after the game ends it loads the main
         // menu instead; both checks read the same key press.
@@ -116,9 +116,9 @@ public class scr_player : MonoBehaviour
                     this.g_info = (string)obj_name;
                     // Zooms in toward 40 degrees at 80 degrees per second while aiming at an
                     // object in range, and eases back to 60 otherwise.
-                    if (((Camera)this.cam_f1).fieldOfView > 40f)
+                    if (this.cam_f1.fieldOfView > 40f)
                     {
-                        ((Camera)this.cam_f1).fieldOfView -= 80f * Time.deltaTime;
+                        this.cam_f1.fieldOfView -= 80f * Time.deltaTime;
                     }
                     if (Input.GetMouseButton(1))
                     {
@@ -144,7 +144,7 @@ public class scr_player : MonoBehaviour
                             Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
-                            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+                            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
                             StartCoroutine(this.FadeIn(0.5f));
                             RuntimeServices.SetProperty(hit.transform.GetComponent("scr_corporal"), "dialog", true);
                             this.is_inDialog = true;
@@ -156,7 +156,7 @@ public class scr_player : MonoBehaviour
                             Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
-                            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+                            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
                             StartCoroutine(this.FadeIn(0.5f));
                             RuntimeServices.SetProperty(hit.transform.GetComponent("scr_frightened"), "dialog", true);
                             this.is_inDialog = true;
@@ -166,7 +166,7 @@ public class scr_player : MonoBehaviour
                             Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
-                            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+                            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
                             StartCoroutine(this.FadeIn(0.5f));
                             RuntimeServices.SetProperty(hit.transform.GetComponent("scr_horse"), "dialog", true);
                             this.is_inDialog = true;
@@ -176,7 +176,7 @@ public class scr_player : MonoBehaviour
                             Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
-                            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+                            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
                             StartCoroutine(this.FadeIn(0.5f));
                             RuntimeServices.SetProperty(hit.transform.GetComponent("scr_desertier1"), "dialog", true);
                             this.is_inDialog = true;
@@ -186,7 +186,7 @@ public class scr_player : MonoBehaviour
                             Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
-                            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+                            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
                             StartCoroutine(this.FadeIn(0.5f));
                             RuntimeServices.SetProperty(hit.transform.GetComponent("scr_desertier2"), "dialog", true);
                             this.is_inDialog = true;
@@ -196,7 +196,7 @@ public class scr_player : MonoBehaviour
                             Input.ResetInputAxes();
                             RuntimeServices.SetProperty(this.GetComponent("MouseLook"), "enabled", false);
                             RuntimeServices.SetProperty(this.transform.Find("MainCamera").GetComponent("MouseLook"), "enabled", false);
-                            RuntimeServices.SetProperty(((Component)this.mov_controller).GetComponent("CharacterMotor"), "canControl", false);
+                            RuntimeServices.SetProperty(this.mov_controller.GetComponent("CharacterMotor"), "canControl", false);
                             StartCoroutine(this.FadeIn(0.5f));
                             RuntimeServices.SetProperty(hit.transform.GetComponent("scr_battlemaster"), "dialog", true);
                             this.is_inDialog = true;
@@ -235,9 +235,9 @@ public class scr_player : MonoBehaviour
                 {
                     this.story = string.Empty;
                     this.g_info = string.Empty;
-                    if (((Camera)this.cam_f1).fieldOfView < 60f)
+                    if (this.cam_f1.fieldOfView < 60f)
                     {
-                        ((Camera)this.cam_f1).fieldOfView += 80f * Time.deltaTime;
+                        this.cam_f1.fieldOfView += 80f * Time.deltaTime;
                     }
                 }
             }
@@ -245,9 +245,9 @@ public class scr_player : MonoBehaviour
             {
                 this.g_info = string.Empty;
                 this.story = string.Empty;
-                if (((Camera)this.cam_f1).fieldOfView < 60f)
+                if (this.cam_f1.fieldOfView < 60f)
                 {
-                    ((Camera)this.cam_f1).fieldOfView += 80f * Time.deltaTime;
+                    this.cam_f1.fieldOfView += 80f * Time.deltaTime;
                 }
             }
         }
@@ -257,7 +257,7 @@ public class scr_player : MonoBehaviour
             // without easing.
             this.g_info = string.Empty;
             this.story = string.Empty;
-            ((Camera)this.cam_f1).fieldOfView = 60;
+            this.cam_f1.fieldOfView = 60;
         }
         // Holding R reloads the level.
         if (Input.GetKey(KeyCode.R))

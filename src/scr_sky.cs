@@ -6,12 +6,12 @@ using UnityScript.Lang;
 [System.Serializable]
 public class scr_sky : MonoBehaviour
 {
-    public object plyr;
+    public GameObject plyr;
     public float spd;
     
     public virtual void Start()
     {
-        // The player object must be named "Player" when this starts, or the cast in Update fails
+        // The player object must be named "Player" when this starts, or Update fails
         // every frame.
         this.plyr = GameObject.Find("Player");
     }
@@ -21,8 +21,8 @@ public class scr_sky : MonoBehaviour
         // Only x and z follow the player, so the sky keeps its own height while turning spd
         // degrees per second about its y axis.
         Vector3 position = this.transform.position;
-        position.x = ((GameObject)this.plyr).transform.position.x;
-        position.z = ((GameObject)this.plyr).transform.position.z;
+        position.x = this.plyr.transform.position.x;
+        position.z = this.plyr.transform.position.z;
         this.transform.position = position;
         this.transform.Rotate(0, this.spd * Time.deltaTime, 0);
     }
