@@ -6,7 +6,7 @@ using System.Collections;
 [ExecuteInEditMode]
 public class scr_main_menu : MonoBehaviour
 {
-    public new GUISkin gSkin;
+    public GUISkin gSkin;
     public float escape_score;
     public Texture2D backdrop;
     private bool isLoading;

@@ -22,7 +22,7 @@ public class scr_player : MonoBehaviour
     public string g_info = string.Empty;
     public Texture2D gui_cursor;
     public Texture2D gui_screen;
-    public new GUISkin gSkin;
+    public GUISkin gSkin;
     public AudioClip[] walkSounds;
     public float audioStepLength = 0.3f;
     

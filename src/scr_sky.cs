@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 #pragma warning disable 414, 219
 
 [System.Serializable]
